@@ -1,0 +1,155 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Threading;
+using System.Windows;
+using Cynorix.ClrExtension.Common.ObjectManagement;
+using Cynorix.ClrExtension.Common.Surrogate;
+using Cynorix.FrameComponent.Utilities;
+
+namespace Cynorix.ClrExtension.Common.HostProcess
+{
+    public sealed partial class App
+    {
+        private const Int32 MinWorkingThreads = 2;
+        private const Int32 MinCompletionPortThreads = 2;
+
+        internal CultureInfo CurrentUiCulture;
+        private ManualResetEvent _internalShutdownSignal;
+        internal static ISynchronizationContext SynchronizationContext;
+
+        [STAThread]
+        public static void Main( String[] args )
+        {
+            if( args == null || args.Length != 3 )
+            {
+                return;
+            }
+
+            SetDpiAwareness( args[ 2 ] );
+
+            var app = new App { ShutdownMode = ShutdownMode.OnExplicitShutdown };
+            app.InitializeComponent();
+            app.Run();
+        }
+
+        private void HandleStartup( Object sender, StartupEventArgs args )
+        {
+            String[] commandLineArgs = args.Args;
+
+            InitThreadPool();
+
+            var synchronizationContext = new Win32SynchronizationContext();
+            synchronizationContext.Init();
+            SynchronizationContext = synchronizationContext;
+
+            _internalShutdownSignal = new ManualResetEvent( false );
+
+            CurrentUiCulture = commandLineArgs[ 1 ].Equals( CultureInfo.InvariantCulture.TwoLetterISOLanguageName ) ?
+                                   new CultureInfo( String.Empty ) :
+                                    new CultureInfo( commandLineArgs[ 1 ] );
+            Thread.CurrentThread.CurrentUICulture = CurrentUiCulture;
+
+            var startServerThreadState = new StartServerThreadState
+                                             {
+                                                 ServerId = commandLineArgs[ 0 ],
+                                                 MainGuiThread = Thread.CurrentThread
+                                             };
+            var serverThread = new Thread( StartServer )
+                                   {
+                                       Name = "CLR Extension Server Thread",
+                                       IsBackground = true
+                                   };
+            serverThread.Start( startServerThreadState );
+        }
+
+        private static void SetDpiAwareness( String commandLineArg )
+        {
+            switch( commandLineArg )
+            {
+                case "IsDpiAware":
+                    NativeMethods.SetProcessDPIAware();
+                break;
+                case "DpiUnaware":
+                    NativeMethods.SetProcessDpiAwareness( NativeMethods.ProcessDpiAwareness.DpiUnaware );
+                    break;
+                case "SystemDpiAware":
+                    NativeMethods.SetProcessDpiAwareness( NativeMethods.ProcessDpiAwareness.SystemDpiAware );
+                    break;
+                case "PerMonitorDpiAware":
+                    NativeMethods.SetProcessDpiAwareness( NativeMethods.ProcessDpiAwareness.PerMonitorDpiAware );
+                    break;
+            }
+        }
+
+        private static void InitThreadPool()
+        {
+            ThreadPool.SetMinThreads( MinWorkingThreads, MinCompletionPortThreads );
+        }
+
+        [SuppressMessage( "Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes" )]
+        private void StartServer( Object state )
+        {
+            var startServerThreadState = ( StartServerThreadState ) state;
+            Thread.CurrentThread.CurrentUICulture = CurrentUiCulture;
+
+            using( var surrogateManager = new SurrogateManager( startServerThreadState.MainGuiThread ) )
+            using( var surrogateManagerServiceHost = new SurrogateManagerServiceHost( surrogateManager ) )
+            {
+                try
+                {
+                    using( var managedObjectTable = new ManagedObjectTable( surrogateManagerServiceHost ) )
+                    {
+                        surrogateManager.Setup( surrogateManagerServiceHost, managedObjectTable );
+
+                        surrogateManagerServiceHost.ClientDisconnected += () => _internalShutdownSignal.Set();
+
+                        String serverId = startServerThreadState.ServerId;
+                        surrogateManagerServiceHost.StartServer( serverId );
+
+                        NotifySurrogateProcessStarted( serverId );
+                        WaitForShutdown( serverId );
+                    }
+
+                    surrogateManagerServiceHost.StopServer();
+                }
+                catch( Exception )
+                {
+                    surrogateManagerServiceHost.StopServer();
+                }
+            }
+
+            SynchronizationContext.Post( Shutdown );
+        }
+
+        private static void NotifySurrogateProcessStarted( String serverId )
+        {
+            using( Semaphore semaphore = Semaphore.OpenExisting( "SurrogateProcessStarted_" + serverId ) )
+            {
+                semaphore.Release();
+            }
+        }
+
+        private void WaitForShutdown( String serverId )
+        {
+            using( var semaphore = Semaphore.OpenExisting( "ShutdownSurrogateProcess_" + serverId ) )
+            {
+                try
+                {
+                    WaitHandle.WaitAny( new WaitHandle[] { semaphore, _internalShutdownSignal } );
+                    ConsoleWindow.WriteLine( HostProcess.Resources.ReceiveShutdownSignal );
+                }
+                catch( AbandonedMutexException )
+                {
+                    ConsoleWindow.WriteLine( HostProcess.Resources.ShutdownAbandoned );
+                }
+            }
+        }
+
+        private class StartServerThreadState
+        {
+            public String ServerId { get; set; }
+            public Thread MainGuiThread { get; set; }
+        }
+    }
+}

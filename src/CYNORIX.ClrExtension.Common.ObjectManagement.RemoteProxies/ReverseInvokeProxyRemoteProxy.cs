@@ -3,6 +3,7 @@ using System.Linq;
 using Cynorix.ClrExtension.Common.Messages;
 using Cynorix.ClrExtension.Common.ObjectManagement;
 using Cynorix.ClrExtension.Common.ObjectManagement.Interfaces;
+using Fdt;
 
 namespace Cynorix.ClrExtension.Common.ObjectManagement.RemoteProxies
 {

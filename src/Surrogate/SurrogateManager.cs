@@ -13,6 +13,7 @@ using Cynorix.ClrExtension.Common.HostProcess;
 using Cynorix.ClrExtension.Common.Messages;
 using Cynorix.ClrExtension.Common.ObjectManagement.Interfaces;
 using Cynorix.ClrExtension.Exceptions;
+using Fdt;
 using Fdt.Deployment;
 using Fdt.Dtm;
 using Fdt.Dtm.Functions;
@@ -22,6 +23,7 @@ using Fdt.InteractionManagement.Configuration;
 using OEMFDTContainer.Runtime.Fdt2Runtime.InteractionManagers;
 using Forms = System.Windows.Forms;
 using Drawing = System.Drawing;
+using Frame = Fdt.Frame;
 
 
 namespace Cynorix.ClrExtension.Common.Surrogate

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Cynorix.ClrExtension.Common.Messages;
+using Fdt.InteractionManagement;
 
 namespace Cynorix.ClrExtension.Common.ObjectManagement.Interfaces
 {

@@ -1,4 +1,5 @@
 using System;
+using Fdt;
 
 namespace Cynorix.ClrExtension.Common.ObjectManagement
 {

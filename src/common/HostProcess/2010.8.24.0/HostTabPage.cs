@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi;
-using Cynorix.Dtm.Ui;
+using Fdt.Dtm.Ui;
 
 namespace Cynorix.ClrExtension.Common.HostProcess
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using Cynorix.Dtm.Ui;
+using Fdt.Dtm.Ui;
 
 namespace Cynorix.ClrExtension.Common.HostProcess
 {

@@ -1,5 +1,5 @@
 using System;
-using Cynorix.Dtm.Ui;
+using Fdt.Dtm.Ui;
 
 namespace Cynorix.ClrExtension.Common.HostProcess
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Cynorix.ClrExtension.Common.Messages;
 using Cynorix.ClrExtension.Common.ObjectManagement;
+using Fdt;
 
 namespace Cynorix.ClrExtension.Common.ObjectManagement.RemoteProxies.Internal
 {

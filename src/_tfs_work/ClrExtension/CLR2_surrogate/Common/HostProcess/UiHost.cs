@@ -20,8 +20,8 @@ namespace Cynorix.ClrExtension.Common.HostProcess
 
         public IUiHostWindow CreateWindow(HostWindowConfiguration configuration,
                                           IUiStatusFacade uiStatus,
-                                          Dtm.Ui.IStandardActions standardActions,
-                                          Dtm.Ui.IApplicationSpecificActions customActions)
+                                          Fdt.Dtm.Ui.IStandardActions standardActions,
+                                          Fdt.Dtm.Ui.IApplicationSpecificActions customActions)
         {
             return App.SynchronizationContext.Send<IUiHostWindow>(() =>
                 {

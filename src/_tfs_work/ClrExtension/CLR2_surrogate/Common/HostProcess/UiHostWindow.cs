@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
-using Cynorix.Dtm;
+using Fdt.Dtm;
 
 namespace Cynorix.ClrExtension.Common.HostProcess
 {

@@ -4,9 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi.Icons;
 using Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi.Texts;
-using Cynorix.Dtm;
-using Cynorix.Dtm.Functions;
-using Cynorix.Dtm.Ui;
+using Fdt;
+using Fdt.Dtm;
+using Fdt.Dtm.Functions;
+using Fdt.Dtm.Ui;
 using WinForms = System.Windows.Forms;
 
 namespace Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi
@@ -106,7 +107,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi
                 return;
             }
 
-            CynorixList<StandardActionItem> standardActionItems = _standardActions.ActionItemSet;
+            FdtList<StandardActionItem> standardActionItems = _standardActions.ActionItemSet;
             StandardActionItem applyActionItem = standardActionItems.FirstOrDefault(a => a.ActionId == StandardActionId.Apply);
             StandardActionItem closeActionItem = standardActionItems.FirstOrDefault(a => a.ActionId == StandardActionId.Close);
 
@@ -155,7 +156,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi
                 return;
             }
 
-            CynorixList<ApplicationSpecificActionItem> customActionItems = _customActions.ApplicationSpecificActionItemSet;
+            FdtList<ApplicationSpecificActionItem> customActionItems = _customActions.ApplicationSpecificActionItemSet;
             var count = 0;
             if (customActionItems != null)
             {
@@ -353,7 +354,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi
             }
         }
 
-        private void HandleApplicationSpecificActionItemSetChanged(CynorixList<ApplicationSpecificActionItem> newActionItemSet)
+        private void HandleApplicationSpecificActionItemSetChanged(FdtList<ApplicationSpecificActionItem> newActionItemSet)
         {
             if (InvokeRequired)
             {
@@ -365,7 +366,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi
             LayoutButtons();
         }
 
-        private void HandleStandardActionItemSetChanged(CynorixList<StandardActionItem> newActionItemSet)
+        private void HandleStandardActionItemSetChanged(FdtList<StandardActionItem> newActionItemSet)
         {
             if (InvokeRequired)
             {

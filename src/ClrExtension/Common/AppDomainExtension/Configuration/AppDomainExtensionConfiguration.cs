@@ -1,0 +1,18 @@
+// SKELETON: signatures only, to be written for real.
+using System.Runtime.Serialization;
+
+namespace Cynorix.ClrExtension.Common.AppDomainExtension.Configuration
+{
+    internal enum AppDomainCreationMode
+    {
+        CreateFrame,
+        CreateAppDomainPerDtmUi
+    }
+
+    [DataContract]
+    internal class AppDomainExtensionConfiguration
+    {
+        [DataMember]
+        public AppDomainCreationMode AppDomainCreationMode { get; set; }
+    }
+}

@@ -75,6 +75,19 @@ namespace Cynorix.ClrExtension.Common.Surrogate
         return response;
       }
 
+      var loadStaticFunctionRequest = ( request as LoadStaticFunctionRequest );
+      if ( loadStaticFunctionRequest != null )
+      {
+        ObjectReference result = LocalService.LoadStaticFunction ( loadStaticFunctionRequest.LoadingInfo );
+
+        var response = new LoadStaticFunctionResponse
+      {
+        StaticFunctionReference = result,
+        ResolvedDtmRootPath = loadStaticFunctionRequest.LoadingInfo.DtmRootPath,
+      };
+        return response;
+      }
+
       var loadDtmUiRequest = ( request as LoadDtmUiRequest );
       if ( loadDtmUiRequest != null )
       {

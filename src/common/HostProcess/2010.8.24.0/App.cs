@@ -6,6 +6,8 @@ using System.Windows;
 using Cynorix.ClrExtension.Common.ObjectManagement;
 using Cynorix.ClrExtension.Common.Surrogate;
 using Cynorix.FrameComponent.Utilities;
+using Drawing = System.Drawing;
+using Forms = System.Windows.Forms;
 
 namespace Cynorix.ClrExtension.Common.HostProcess
 {
@@ -17,6 +19,8 @@ namespace Cynorix.ClrExtension.Common.HostProcess
         internal CultureInfo CurrentUiCulture;
         private ManualResetEvent _internalShutdownSignal;
         internal static ISynchronizationContext SynchronizationContext;
+        private ConsoleWindow _consoleWindow;
+        private Forms.NotifyIcon _notifyIcon;
 
         [STAThread]
         public static void Main( String[] args )
@@ -49,6 +53,20 @@ namespace Cynorix.ClrExtension.Common.HostProcess
                                    new CultureInfo( String.Empty ) :
                                     new CultureInfo( commandLineArgs[ 1 ] );
             Thread.CurrentThread.CurrentUICulture = CurrentUiCulture;
+
+            _consoleWindow = new ConsoleWindow();
+            _notifyIcon = new Forms.NotifyIcon
+                              {
+                                  Icon = Drawing.SystemIcons.Application,
+                                  Text = HostProcess.Resources.NotifyIconText,
+                                  ContextMenu = new Forms.ContextMenu( new[]
+                                                                           {
+                                                                               new Forms.MenuItem( HostProcess.Resources.ShowConsoleMenuCaption, ( s, e ) => _consoleWindow.Show() ),
+                                                                               new Forms.MenuItem( HostProcess.Resources.ShutDownMenuCaption, ( s, e ) => _internalShutdownSignal.Set() )
+                                                                           } ),
+                                  Visible = true
+                              };
+            Exit += ( s, e ) => _notifyIcon.Dispose();
 
             var startServerThreadState = new StartServerThreadState
                                              {
@@ -101,6 +119,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
                     using( var managedObjectTable = new ManagedObjectTable( surrogateManagerServiceHost ) )
                     {
                         surrogateManager.Setup( surrogateManagerServiceHost, managedObjectTable );
+                        _consoleWindow.SetManagedObjectTable( managedObjectTable );
 
                         surrogateManagerServiceHost.ClientDisconnected += () => _internalShutdownSignal.Set();
 

@@ -1,11 +1,16 @@
-// SKELETON: signatures only, to be written for real.
 using System;
 using Cynorix.ClrExtension.Common.Messages;
 
 namespace Cynorix.ClrExtension.Common.Transporters
 {
+    /// <summary>
+    /// Serves the requests of one client to <typeparamref name="TService"/> and calls the client back.
+    /// </summary>
     internal abstract class TransporterServer<TService> : IDisposable
     {
+        private ITransportServerChannel _channel;
+        private TransporterConnection _connection;
+
         protected TransporterServer(TService localService)
         {
             LocalService = localService;
@@ -17,16 +22,26 @@ namespace Cynorix.ClrExtension.Common.Transporters
 
         public void StartServer(string serverId)
         {
-            throw new NotImplementedException();
+            ITransportChannelProvider provider = new NamedPipeChannelProvider();
+            provider.Initialize();
+            _channel = provider.CreateServerChannel();
+            _channel.ClientDisconnected += () => ClientDisconnected?.Invoke();
+            _channel.Start(serverId);
+            _connection = new TransporterConnection(_channel, HandleRequest);
+            _connection.Start();
         }
 
         public void StopServer()
         {
-            throw new NotImplementedException();
+            if (_channel != null)
+            {
+                _channel.Shutdown();
+            }
         }
 
         public void Dispose()
         {
+            StopServer();
         }
 
         protected abstract TransporterResponse HandleRequest(TransporterRequest request);
@@ -35,7 +50,7 @@ namespace Cynorix.ClrExtension.Common.Transporters
             where TRequest : TransporterRequest
             where TResponse : TransporterResponse
         {
-            throw new NotImplementedException();
+            return _connection.ExecuteSynchroneousRequest<TRequest, TResponse>(request);
         }
     }
 }

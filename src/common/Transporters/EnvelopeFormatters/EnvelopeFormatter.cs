@@ -19,6 +19,7 @@ namespace Cynorix.ClrExtension.Common.Transporters.EnvelopeFormatters
         private const int HeaderSize = 8;
 
         private readonly SendMessageHandler _sendMessage;
+        private readonly SendPackageHandler _sendPackage;
         private readonly ReceivedEnvelopeHandler _envelopeReceived;
         private readonly Dictionary<int, MemoryStream> _incompleteEnvelopes = new Dictionary<int, MemoryStream>();
         private readonly byte[] _receiveBuffer = new byte[PackageSize];
@@ -28,6 +29,7 @@ namespace Cynorix.ClrExtension.Common.Transporters.EnvelopeFormatters
         {
             _sendMessage = sendMessage;
             _envelopeReceived = envelopeReceived;
+            _sendPackage = SendPackage;
         }
 
         public void Send(TransporterEnvelope envelope)
@@ -41,7 +43,7 @@ namespace Cynorix.ClrExtension.Common.Transporters.EnvelopeFormatters
             do
             {
                 count = Math.Min(PackageSize, (int)stream.Length - offset);
-                SendPackage(id, buffer, offset, count);
+                _sendPackage(id, buffer, offset, count);
                 offset += count;
             }
             while (count == PackageSize);

@@ -1,18 +1,20 @@
-// SKELETON: signatures only, to be written for real.
-using System;
+using Cynorix.ClrExtension.Common.ObjectManagement.RemoteProxies;
 
 namespace Cynorix.ClrExtension.Common.ObjectManagement
 {
     internal class ManagedRemoteObject : ManagedObject
     {
-        public ManagedRemoteObject(Messages.ObjectReference reference)
-            : base(reference)
+        private readonly RemoteProxyBase _proxy;
+
+        public ManagedRemoteObject(RemoteProxyBase proxy)
+            : base(proxy.ObjectReference)
         {
+            _proxy = proxy;
         }
 
         public override object GetObject()
         {
-            throw new NotImplementedException();
+            return _proxy;
         }
     }
 }

@@ -56,6 +56,11 @@ namespace Cynorix.ClrExtension.Tests.ObjectManagement
             Assert.Equal(new[] { "50 state" }, progress);
             Assert.True(proxy.EndExecute(asyncResult).Succeeded);
             Assert.Equal("cannot cancel", Assert.Throws<InvalidOperationException>(() => proxy.CancelExecute(asyncResult)).Message);
+
+            FunctionResult result = null;
+            asyncResult = proxy.BeginExecute(0, null, (info, state) => { }, it => result = proxy.EndExecute(it), null);
+            Assert.True(asyncResult.CompletedSynchronously);
+            Assert.False(result.Succeeded);
         }
 
         [Fact]
@@ -138,8 +143,16 @@ namespace Cynorix.ClrExtension.Tests.ObjectManagement
                     progress(new ProgressInfo(50), asyncState);
                     return new FunctionResult(functionId == 7);
                 });
-                task.ContinueWith(it => callback(it));
-                task.Start();
+                task.ContinueWith(it => callback(it), TaskContinuationOptions.ExecuteSynchronously);
+                if (functionId == 0)
+                {
+                    task.RunSynchronously();
+                }
+                else
+                {
+                    task.Start();
+                }
+
                 return task;
             }
 

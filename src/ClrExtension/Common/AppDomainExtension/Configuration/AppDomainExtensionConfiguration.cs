@@ -1,4 +1,3 @@
-// SKELETON: signatures only, to be written for real.
 using System.Runtime.Serialization;
 
 namespace Cynorix.ClrExtension.Common.AppDomainExtension.Configuration

@@ -81,7 +81,7 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
                     controlFunction.ControlLoaded();
                 }
             };
-            _hostWindows.Add(reference.Reference, new HostWindow { Window = window, UiFunction = (DtmUiFunctionProxy)dtmUiFunction });
+            _hostWindows.Add(reference.Reference, new HostWindow { Window = window, UiFunction = dtmUiFunction as DtmUiFunctionProxy });
             return reference;
         }
 

@@ -52,7 +52,7 @@ namespace OEMFDTContainer.Runtime.Fdt2Runtime.InteractionManagers
 
             if (string.IsNullOrEmpty(objectLoadingInfo.DtmRootPath))
             {
-                objectLoadingInfo.DtmRootPath = Path.GetDirectoryName(assembly.Location);
+                objectLoadingInfo.DtmRootPath = Path.GetDirectoryName(new Uri(assembly.CodeBase).LocalPath);
             }
 
             Type type = assembly.GetType(objectLoadingInfo.DtmObjectRef.ClassName, true);

@@ -26,21 +26,22 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
 {
     public class SurrogateManagerServiceHostTests : IDisposable
     {
-        private static readonly string DtmPath = Path.Combine(Path.GetDirectoryName(typeof(SurrogateManagerServiceHostTests).Assembly.Location), "DeviceDtm.dll");
+        private static readonly string DtmPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceDtm.dll");
+        private readonly ManualResetEvent _threadsEnd = new ManualResetEvent(false);
         private readonly Thread _mainGuiThread;
-        private readonly ManualResetEvent _guiThreadEnd = new ManualResetEvent(false);
-        private readonly System.Globalization.CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
+        private readonly Thread _serverThread;
         private readonly SurrogateManagerServiceHost _serviceHost;
         private readonly ManagedObjectTable _managedObjectTable;
         private readonly FrameClient _frame;
 
         public SurrogateManagerServiceHostTests()
         {
-            _mainGuiThread = new Thread(() => _guiThreadEnd.WaitOne()) { IsBackground = true };
-            _mainGuiThread.Start();
+            SurrogateManager surrogateManager = null;
+            _mainGuiThread = StartThread(() => { });
+            _serverThread = StartThread(() => surrogateManager = new SurrogateManager(_mainGuiThread));
+            SpinWait.SpinUntil(() => surrogateManager != null);
 
             var serverId = Guid.NewGuid().ToString();
-            var surrogateManager = new SurrogateManager(_mainGuiThread);
             _serviceHost = new SurrogateManagerServiceHost(surrogateManager);
             _managedObjectTable = new ManagedObjectTable(_serviceHost);
             surrogateManager.Setup(_serviceHost, _managedObjectTable);
@@ -58,8 +59,7 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
             _frame.Dispose();
             _serviceHost.Dispose();
             _managedObjectTable.Dispose();
-            _guiThreadEnd.Set();
-            Thread.CurrentThread.CurrentUICulture = _uiCulture;
+            _threadsEnd.Set();
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
                 Serialize(new AppDomainExtensionConfiguration { AppDomainCreationMode = AppDomainCreationMode.CreateAppDomainPerDtmUi }));
             Assert.NotNull(LoadDtm("DeviceDtm.DeviceTypeManager").DtmReference);
 
-            Assert.ThrowsAny<XmlException>(() => Initialize(null, "<AppDomainExtensionConfiguration"));
+            Assert.Throws<SerializationException>(() => Initialize(null, "<AppDomainExtensionConfiguration"));
         }
 
         [Fact]
@@ -169,7 +169,7 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
             _frame.Execute<ChangeCultureRequest, ChangeCultureResponse>(new ChangeCultureRequest { CultureName = "de-DE" });
 
             Assert.Equal("de-DE", _mainGuiThread.CurrentUICulture.Name);
-            Assert.Equal("de-DE", Thread.CurrentThread.CurrentUICulture.Name);
+            Assert.Equal("de-DE", _serverThread.CurrentUICulture.Name);
             Assert.Equal("de-DE", remoteProbe.Invoke<string>("get_UiCultureName"));
         }
 
@@ -201,6 +201,17 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
             }
 
             return xml.ToString();
+        }
+
+        private Thread StartThread(Action start)
+        {
+            var thread = new Thread(() =>
+            {
+                start();
+                _threadsEnd.WaitOne();
+            });
+            thread.Start();
+            return thread;
         }
 
         private void Initialize(string interactionManagerConfiguration, string appDomainExtensionConfiguration)

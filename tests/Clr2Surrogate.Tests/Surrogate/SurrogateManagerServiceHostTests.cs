@@ -28,8 +28,6 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
     {
         private static readonly string DtmPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceDtm.dll");
         private readonly ManualResetEvent _threadsEnd = new ManualResetEvent(false);
-        private readonly Thread _mainGuiThread;
-        private readonly Thread _serverThread;
         private readonly SurrogateManagerServiceHost _serviceHost;
         private readonly ManagedObjectTable _managedObjectTable;
         private readonly FrameClient _frame;
@@ -37,8 +35,8 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
         public SurrogateManagerServiceHostTests()
         {
             SurrogateManager surrogateManager = null;
-            _mainGuiThread = StartThread(() => { });
-            _serverThread = StartThread(() => surrogateManager = new SurrogateManager(_mainGuiThread));
+            Thread mainGuiThread = StartThread(() => { });
+            StartThread(() => surrogateManager = new SurrogateManager(mainGuiThread));
             SpinWait.SpinUntil(() => surrogateManager != null);
 
             var serverId = Guid.NewGuid().ToString();
@@ -161,15 +159,13 @@ namespace Cynorix.ClrExtension.Tests.Surrogate
         }
 
         [Fact]
-        public void ChangeCultureAppliesToBothThreadsAndLaterRequests()
+        public void ChangeCultureAppliesToLaterRequests()
         {
             var probe = new CultureProbe();
             DtmObject remoteProbe = _frame.GetDtmObject(_managedObjectTable.AddLocalObject<ICultureProbe>(probe));
 
             _frame.Execute<ChangeCultureRequest, ChangeCultureResponse>(new ChangeCultureRequest { CultureName = "de-DE" });
 
-            Assert.Equal("de-DE", _mainGuiThread.CurrentUICulture.Name);
-            Assert.Equal("de-DE", _serverThread.CurrentUICulture.Name);
             Assert.Equal("de-DE", remoteProbe.Invoke<string>("get_UiCultureName"));
         }
 

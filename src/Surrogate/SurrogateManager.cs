@@ -373,7 +373,11 @@ namespace Cynorix.ClrExtension.Common.Surrogate
 			}
 
 			object createdControl = dtmUiControlFunction.CreateControl();
+			return CreateClientWindow(createdControl);
+		}
 
+		internal static IntPtr CreateClientWindow(object createdControl)
+		{
 			var win = new HwndSource(new HwndSourceParameters("TODO")
 			{
 				WindowStyle = 0

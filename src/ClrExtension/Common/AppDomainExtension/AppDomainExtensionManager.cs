@@ -13,6 +13,8 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
 {
     internal class AppDomainExtensionManager : IDisposable
     {
+        private const uint SWP_SHOWWINDOW = 0x0040;
+
         private readonly IUiHost _uiHost;
         private readonly InteractionManagerConfiguration _interactionManagerConfiguration;
         private readonly List<AppDomain> _appDomains = new List<AppDomain>();
@@ -101,7 +103,7 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
         public IntPtr CreateClientWindow(IDtmUiControlFunction dtmUiControlFunction)
         {
             Drawing.Size size;
-            return ((DtmUiFunctionProxy)dtmUiControlFunction).Loader.CreateClientWindow(IntPtr.Zero, out size);
+            return ((DtmUiFunctionProxy)dtmUiControlFunction).Loader.CreateClientWindow(out size);
         }
 
         public void Dispose()
@@ -123,7 +125,9 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
         {
             var host = new Forms.Panel();
             Drawing.Size size;
-            IntPtr hWnd = loader.CreateClientWindow(host.Handle, out size);
+            IntPtr hWnd = loader.CreateClientWindow(out size);
+            NativeMethods.SetParent(hWnd, host.Handle);
+            NativeMethods.SetWindowPos(hWnd, IntPtr.Zero, 0, 0, size.Width, size.Height, SurrogateManager.SWP_NOZORDER | SurrogateManager.SWP_NOACTIVATE | SWP_SHOWWINDOW);
             host.Size = size;
             host.SizeChanged += (sender, e) => NativeMethods.SetWindowPos(hWnd, IntPtr.Zero, 0, 0, host.Width, host.Height, SurrogateManager.SWP_NOMOVE | SurrogateManager.SWP_NOZORDER | SurrogateManager.SWP_NOACTIVATE);
             return host;

@@ -1,8 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Input;
-using System.Windows.Interop;
-using Cynorix.ClrExtension.Common.HostProcess;
 using Cynorix.ClrExtension.Common.Surrogate;
 using Fdt.Dtm.Ui;
 using Fdt.InteractionManagement;
@@ -14,8 +11,6 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
 {
     internal class DtmUiLoader : MarshalByRefObject
     {
-        private const uint WS_VISIBLE = 0x10000000;
-
         private IInteractionManager _interactionManager;
         private IDtmUiFunction _uiFunction;
 
@@ -27,7 +22,7 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
             return _uiFunction;
         }
 
-        public IntPtr CreateClientWindow(IntPtr parent, out Drawing.Size size)
+        public IntPtr CreateClientWindow(out Drawing.Size size)
         {
             object createdControl = ((IDtmUiControlFunction)_uiFunction).CreateControl();
 
@@ -43,29 +38,7 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
                 size = new Drawing.Size((int)wpfControl.DesiredSize.Width, (int)wpfControl.DesiredSize.Height);
             }
 
-            var win = new HwndSource(new HwndSourceParameters("DtmUi", size.Width, size.Height)
-            {
-                WindowStyle = parent == IntPtr.Zero ? 0 : (int)(SurrogateManager.WS_CHILD | SurrogateManager.WS_CLIPCHILDREN | WS_VISIBLE),
-                ParentWindow = parent
-            });
-            IntPtr hWnd = win.Handle;
-            if (parent == IntPtr.Zero)
-            {
-                NativeMethods.SetWindowLong(hWnd, SurrogateManager.GWL_STYLE, SurrogateManager.WS_CHILD | SurrogateManager.WS_CLIPCHILDREN);
-                NativeMethods.SetWindowPos(hWnd, IntPtr.Zero, 0, 0, 0, 0, SurrogateManager.SWP_FRAMECHANGED | SurrogateManager.SWP_NOSIZE | SurrogateManager.SWP_NOMOVE | SurrogateManager.SWP_NOZORDER);
-            }
-            win.SizeToContent = SizeToContent.Manual;
-
-            var dtmWpfControl = new WpfHost(win);
-            dtmWpfControl.SetContent(createdControl);
-
-            var inputSite = new InputSite(win);
-            ((IKeyboardInputSink)win).KeyboardInputSite = inputSite;
-            inputSite.TabbingFinished += dtmWpfControl.MoveFocusToRemoteParentWindow;
-
-            win.RootVisual = dtmWpfControl;
-            win.AddHook(dtmWpfControl.WndHook);
-            return hWnd;
+            return SurrogateManager.CreateClientWindow(createdControl);
         }
 
         public override object InitializeLifetimeService()

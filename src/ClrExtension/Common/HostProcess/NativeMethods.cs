@@ -34,6 +34,9 @@ namespace Cynorix.ClrExtension.Common.HostProcess
         internal static extern IntPtr SetFocus(IntPtr hWnd);
 
         [DllImport("user32.dll")]
+        internal static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
+
+        [DllImport("user32.dll")]
         [return: MarshalAs(UnmanagedType.Bool)]
         internal static extern bool SetProcessDPIAware();
 

@@ -22,13 +22,10 @@ namespace Fdt
     [Serializable]
     public class ProgressInfo<T> : ProgressInfo
     {
-        public ProgressInfo(int percent, T data)
+        public ProgressInfo(int percent)
             : base(percent)
         {
-            Data = data;
         }
-
-        public T Data { get; private set; }
     }
 
     [Serializable]

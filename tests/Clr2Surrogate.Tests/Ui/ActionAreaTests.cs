@@ -9,7 +9,6 @@ using Xunit;
 
 namespace Cynorix.ClrExtension.Tests.Ui
 {
-    [Collection("Ui")]
     public class ActionAreaTests
     {
         [Theory]

@@ -11,7 +11,6 @@ using Xunit;
 
 namespace Cynorix.ClrExtension.Tests.Ui
 {
-    [Collection("Ui")]
     public class HostTabPageTests
     {
         [Fact]

@@ -13,7 +13,6 @@ using Xunit;
 
 namespace Cynorix.ClrExtension.Tests.Ui
 {
-    [Collection("Ui")]
     public class StatusAreaTests
     {
         [Fact]

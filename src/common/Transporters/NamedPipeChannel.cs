@@ -38,12 +38,12 @@ namespace Cynorix.ClrExtension.Common.Transporters
 
         public void Start(string presetServerId)
         {
-            _pipe = new NamedPipeServerStream(GetPipeName(presetServerId), PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.None);
+            _pipe = new NamedPipeServerStream(GetPipeName(presetServerId), PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
         }
 
         public void Connect(string serverId)
         {
-            var pipe = new NamedPipeClientStream(".", GetPipeName(serverId), PipeDirection.InOut, PipeOptions.None);
+            var pipe = new NamedPipeClientStream(".", GetPipeName(serverId), PipeDirection.InOut, PipeOptions.Asynchronous);
             pipe.Connect(ConnectTimeout);
             _pipe = pipe;
         }
@@ -105,7 +105,11 @@ namespace Cynorix.ClrExtension.Common.Transporters
             }
 
             _responseCallback(null);
-            ClientDisconnected?.Invoke();
+            Action handler = ClientDisconnected;
+            if (handler != null)
+            {
+                handler();
+            }
         }
 
         private void Write(byte[] buffer, int offset, int count)

@@ -25,7 +25,14 @@ namespace Cynorix.ClrExtension.Common.Transporters
             ITransportChannelProvider provider = new NamedPipeChannelProvider();
             provider.Initialize();
             _channel = provider.CreateServerChannel();
-            _channel.ClientDisconnected += () => ClientDisconnected?.Invoke();
+            _channel.ClientDisconnected += () =>
+            {
+                Action handler = ClientDisconnected;
+                if (handler != null)
+                {
+                    handler();
+                }
+            };
             _channel.Start(serverId);
             _connection = new TransporterConnection(_channel, HandleRequest);
             _connection.Start();

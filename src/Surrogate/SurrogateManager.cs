@@ -263,7 +263,9 @@ namespace Cynorix.ClrExtension.Common.Surrogate
 
 			if (_appDomainConfiguration.AppDomainCreationMode != AppDomainExtension.Configuration.AppDomainCreationMode.CreateFrame)
 			{
-				return _appDomainLoader.CreateHostWindow(hostWindowConfiguration, HandleUiCloseRequest, dtmUiFunctionObj, uiStatusFacade);
+				HostWindowReference reference = _appDomainLoader.CreateHostWindow(hostWindowConfiguration, HandleUiCloseRequest, dtmUiFunctionObj, uiStatusFacade);
+				_hostWindows.Add(new HostWindowInfo(HandleUiCloseRequest) { CloseRequestHandler = closeRequestHandler, WindowReference = reference });
+				return reference;
 			}
 
 			IStandardActions standardActions = null;
@@ -411,6 +413,13 @@ namespace Cynorix.ClrExtension.Common.Surrogate
 		public void CloseDtmUserInterface(HostWindowReference hostWindowReference)
 		{
 			HostWindowInfo hostWindowInfo = _hostWindows.FirstOrDefault(it => it.WindowReference.Reference == hostWindowReference.Reference);
+
+			if (_appDomainConfiguration.AppDomainCreationMode != AppDomainExtension.Configuration.AppDomainCreationMode.CreateFrame)
+			{
+				_appDomainLoader.CloseHostWindow(hostWindowReference);
+				_hostWindows.Remove(hostWindowInfo);
+				return;
+			}
 
 			hostWindowInfo.Window.ForceClose();
 			

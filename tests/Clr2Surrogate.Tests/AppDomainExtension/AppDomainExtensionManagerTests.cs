@@ -92,6 +92,17 @@ namespace Cynorix.ClrExtension.Tests.AppDomainExtension
         }
 
         [Fact]
+        public void LoadingInfoKeepsTheRootPathResolvedInTheDtmsAppDomain()
+        {
+            using (var manager = CreateManager())
+            {
+                DtmObjectLoadingInfo loadingInfo = LoadingInfo("DeviceDtm.ParameterUi");
+                manager.CreateDtmUiFunctionProxy(loadingInfo);
+                Assert.Equal(Path.GetDirectoryName(DtmPath), loadingInfo.DtmRootPath);
+            }
+        }
+
+        [Fact]
         public void MissingClassFails()
         {
             using (var manager = CreateManager())

@@ -51,6 +51,7 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
                 return null;
             }
             _appDomains.Add(appDomain);
+            objectLoadingInfo.DtmRootPath = loader.DtmRootPath;
             return DtmUiFunctionProxy.Create(uiFunction, loader);
         }
 
@@ -98,6 +99,12 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
             Forms.Control control = App.SynchronizationContext.Send(() => CreateControlHost(hostWindow.UiFunction.Loader));
             hostWindow.Window.HostWinFormsControl(control);
             return hostWindow.Window.Win32Handle;
+        }
+
+        public void CloseHostWindow(HostWindowReference hostWindowReference)
+        {
+            _hostWindows[hostWindowReference.Reference].Window.ForceClose();
+            _hostWindows.Remove(hostWindowReference.Reference);
         }
 
         public IntPtr CreateClientWindow(IDtmUiControlFunction dtmUiControlFunction)

@@ -14,11 +14,14 @@ namespace Cynorix.ClrExtension.Common.AppDomainExtension
         private IInteractionManager _interactionManager;
         private IDtmUiFunction _uiFunction;
 
+        public string DtmRootPath { get; private set; }
+
         public IDtmUiFunction Load(DtmObjectLoadingInfo objectLoadingInfo, InteractionManagerConfiguration configuration)
         {
             _interactionManager = new InteractionManager(configuration);
             _interactionManager.Initialize(false);
             _uiFunction = _interactionManager.LoadDtmUiFunction(objectLoadingInfo);
+            DtmRootPath = objectLoadingInfo.DtmRootPath;
             return _uiFunction;
         }
 

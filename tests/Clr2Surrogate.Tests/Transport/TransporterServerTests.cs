@@ -73,6 +73,16 @@ namespace Cynorix.ClrExtension.Tests.Transport
             Assert.True(disconnected.WaitOne(5000));
         }
 
+        [Fact]
+        public void PackageLengthBeyondPackageSize_EndsTheStream()
+        {
+            var package = new byte[8 + EnvelopeFormatter.PackageSize + 1];
+            BitConverter.GetBytes(EnvelopeFormatter.PackageSize + 1).CopyTo(package, 4);
+            var formatter = new EnvelopeFormatter((buffer, offset, count) => { }, envelope => { });
+
+            Assert.False(formatter.ReceivePackage(new MemoryStream(package)));
+        }
+
         private TestResponse Call(TestRequest request)
         {
             Task<TestResponse> call = Task.Run(() => _client.ExecuteSynchroneousRequest<TestRequest, TestResponse>(request));

@@ -52,7 +52,7 @@ namespace Cynorix.ClrExtension.Common.Transporters.EnvelopeFormatters
         /// <summary>
         /// Reads one package from the <paramref name="stream"/>.
         /// </summary>
-        /// <returns>false if the stream has ended.</returns>
+        /// <returns>false if the stream has ended or the package length is out of range.</returns>
         public bool ReceivePackage(Stream stream)
         {
             if (!Read(stream, HeaderSize))
@@ -62,7 +62,7 @@ namespace Cynorix.ClrExtension.Common.Transporters.EnvelopeFormatters
 
             int id = BitConverter.ToInt32(_receiveBuffer, 0);
             int count = BitConverter.ToInt32(_receiveBuffer, 4);
-            if (!Read(stream, count))
+            if (count < 0 || count > PackageSize || !Read(stream, count))
             {
                 return false;
             }

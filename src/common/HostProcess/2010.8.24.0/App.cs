@@ -55,6 +55,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
             Thread.CurrentThread.CurrentUICulture = CurrentUiCulture;
 
             _consoleWindow = new ConsoleWindow();
+            _consoleWindow.FormClosed += ( s, e ) => _internalShutdownSignal.Set();
             _notifyIcon = new Forms.NotifyIcon
                               {
                                   Icon = Drawing.SystemIcons.Application,

@@ -11,6 +11,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
         private System.Windows.Forms.TreeView _managedItemsTree;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuForceGarbageCollection;
+        private System.Windows.Forms.ToolStripMenuItem mnuForceShutdown;
         private System.Windows.Forms.Timer _refreshTreeTimer;
 
         protected override void Dispose( bool disposing )
@@ -31,6 +32,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
             this._mainMenuStrip = new System.Windows.Forms.MenuStrip();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuForceGarbageCollection = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuForceShutdown = new System.Windows.Forms.ToolStripMenuItem();
             this._statusStrip = new System.Windows.Forms.StatusStrip();
             this._lblClrVersion = new System.Windows.Forms.ToolStripStatusLabel();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
@@ -54,7 +56,8 @@ namespace Cynorix.ClrExtension.Common.HostProcess
             // mnuTools
             // 
             this.mnuTools.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
-            this.mnuForceGarbageCollection} );
+            this.mnuForceGarbageCollection,
+            this.mnuForceShutdown} );
             this.mnuTools.Name = "mnuTools";
             resources.ApplyResources( this.mnuTools, "mnuTools" );
             // 
@@ -63,6 +66,12 @@ namespace Cynorix.ClrExtension.Common.HostProcess
             this.mnuForceGarbageCollection.Name = "mnuForceGarbageCollection";
             resources.ApplyResources( this.mnuForceGarbageCollection, "mnuForceGarbageCollection" );
             this.mnuForceGarbageCollection.Click += new System.EventHandler( this.mnuForceGarbageCollection_Click );
+            // 
+            // mnuForceShutdown
+            // 
+            this.mnuForceShutdown.Name = "mnuForceShutdown";
+            resources.ApplyResources( this.mnuForceShutdown, "mnuForceShutdown" );
+            this.mnuForceShutdown.Click += new System.EventHandler( this.mnuForceShutdown_Click );
             // 
             // _statusStrip
             // 

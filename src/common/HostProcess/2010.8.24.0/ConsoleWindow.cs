@@ -41,7 +41,10 @@ namespace Cynorix.ClrExtension.Common.HostProcess
         protected override void OnLoad( EventArgs e )
         {
             ShowInTaskbar = false;
-            _loaded = true;
+            lock( _bufferedLines )
+            {
+                _loaded = true;
+            }
 
             foreach( var text in _bufferedLines )
             {
@@ -65,10 +68,13 @@ namespace Cynorix.ClrExtension.Common.HostProcess
 
         private void WriteLineInternal( Object text )
         {
-            if( !_loaded )
+            lock( _bufferedLines )
             {
-                _bufferedLines.Add( text != null ? text.ToString() : null );
-                return;
+                if( !_loaded )
+                {
+                    _bufferedLines.Add( text != null ? text.ToString() : null );
+                    return;
+                }
             }
 
             if( InvokeRequired )
@@ -111,6 +117,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
 
         private void mnuForceShutdown_Click( Object sender, EventArgs e )
         {
+            OnlyHideOnClose = false;
             Close();
         }
 

@@ -63,7 +63,9 @@ namespace Cynorix.ClrExtension.Common.HostProcess
                                                      InvokeUiControlLoaded();
 
                                                      Parent.AddOwnedWindow();
-                                                     _modalHost.ShowDialog( Parent );
+                                                     ModalHost modalHost = _modalHost;
+                                                     modalHost.ShowDialog( Parent );
+                                                     modalHost.Dispose();
                                                  } );
         }
 

@@ -1,5 +1,6 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace Cynorix.ClrExtension.Common.HostProcess
@@ -10,16 +11,16 @@ namespace Cynorix.ClrExtension.Common.HostProcess
         private const uint UM_EXECUTEFUNCTION = 1026;
         private const int HwndMessage = -3;
 
-        private readonly Dictionary<IntPtr, ActionInvokerBase> _actions;
-        private readonly Dictionary<IntPtr, FunctionInvokerBase> _functions;
+        private readonly ConcurrentDictionary<IntPtr, ActionInvokerBase> _actions;
+        private readonly ConcurrentDictionary<IntPtr, FunctionInvokerBase> _functions;
 
         private int _lastKey = 0;
 
 
         public Win32SynchronizationContext()
         {
-            _actions = new Dictionary<IntPtr, ActionInvokerBase>();
-            _functions = new Dictionary<IntPtr, FunctionInvokerBase>();
+            _actions = new ConcurrentDictionary<IntPtr, ActionInvokerBase>();
+            _functions = new ConcurrentDictionary<IntPtr, FunctionInvokerBase>();
         }
 
         public void Init()
@@ -29,59 +30,59 @@ namespace Cynorix.ClrExtension.Common.HostProcess
 
         public void Post(Action action)
         {
-            IntPtr key = new IntPtr(_lastKey++);
-            _actions.Add(key, new ActionInvoker(action));
+            IntPtr key = new IntPtr(Interlocked.Increment(ref _lastKey));
+            _actions.TryAdd(key, new ActionInvoker(action));
             NativeMethods.PostMessage(Handle, UM_EXECUTEACTION, key, IntPtr.Zero);
         }
 
         public void Post<T1>(Action<T1> action, T1 parameter)
         {
-            IntPtr key = new IntPtr(_lastKey++);
-            _actions.Add(key, new ActionInvoker<T1>(action, parameter));
+            IntPtr key = new IntPtr(Interlocked.Increment(ref _lastKey));
+            _actions.TryAdd(key, new ActionInvoker<T1>(action, parameter));
             NativeMethods.PostMessage(Handle, UM_EXECUTEACTION, key, IntPtr.Zero);
         }
 
         public void Send(Action action)
         {
-            IntPtr key = new IntPtr(_lastKey++);
+            IntPtr key = new IntPtr(Interlocked.Increment(ref _lastKey));
             ActionInvoker invoker = new ActionInvoker(action);
-            _actions.Add(key, invoker);
+            _actions.TryAdd(key, invoker);
             NativeMethods.SendMessage(Handle, UM_EXECUTEACTION, key, IntPtr.Zero);
             invoker.RethrowException();
         }
 
         public TReturnValue Send<TReturnValue>(Func<TReturnValue> function)
         {
-            IntPtr key = new IntPtr(_lastKey++);
+            IntPtr key = new IntPtr(Interlocked.Increment(ref _lastKey));
             FunctionInvoker<TReturnValue> invoker = new FunctionInvoker<TReturnValue>(function);
-            _functions.Add(key, invoker);
+            _functions.TryAdd(key, invoker);
             NativeMethods.SendMessage(Handle, UM_EXECUTEFUNCTION, key, IntPtr.Zero);
             return invoker.GetReturnValue<TReturnValue>();
         }
 
         public TReturnValue Send<T1, TReturnValue>(Func<T1, TReturnValue> function, T1 parameter1)
         {
-            IntPtr key = new IntPtr(_lastKey++);
+            IntPtr key = new IntPtr(Interlocked.Increment(ref _lastKey));
             FunctionInvoker<TReturnValue, T1> invoker = new FunctionInvoker<TReturnValue, T1>(function, parameter1);
-            _functions.Add(key, invoker);
+            _functions.TryAdd(key, invoker);
             NativeMethods.SendMessage(Handle, UM_EXECUTEFUNCTION, key, IntPtr.Zero);
             return invoker.GetReturnValue<TReturnValue>();
         }
 
         public TReturnValue Send<T1, T2, TReturnValue>(Func<T1, T2, TReturnValue> function, T1 parameter1, T2 parameter2)
         {
-            IntPtr key = new IntPtr(_lastKey++);
+            IntPtr key = new IntPtr(Interlocked.Increment(ref _lastKey));
             FunctionInvoker<TReturnValue, T1, T2> invoker = new FunctionInvoker<TReturnValue, T1, T2>(function, parameter1, parameter2);
-            _functions.Add(key, invoker);
+            _functions.TryAdd(key, invoker);
             NativeMethods.SendMessage(Handle, UM_EXECUTEFUNCTION, key, IntPtr.Zero);
             return invoker.GetReturnValue<TReturnValue>();
         }
 
         public TReturnValue Send<T1, T2, T3, TReturnValue>(Func<T1, T2, T3, TReturnValue> function, T1 parameter1, T2 parameter2, T3 parameter3)
         {
-            IntPtr key = new IntPtr(_lastKey++);
+            IntPtr key = new IntPtr(Interlocked.Increment(ref _lastKey));
             FunctionInvoker<TReturnValue, T1, T2, T3> invoker = new FunctionInvoker<TReturnValue, T1, T2, T3>(function, parameter1, parameter2, parameter3);
-            _functions.Add(key, invoker);
+            _functions.TryAdd(key, invoker);
             NativeMethods.SendMessage(Handle, UM_EXECUTEFUNCTION, key, IntPtr.Zero);
             return invoker.GetReturnValue<TReturnValue>();
         }
@@ -95,7 +96,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
             {
                 ActionInvokerBase invoker = _actions[m.WParam];
                 invoker.ExecuteAction();
-                _actions.Remove(m.WParam);
+                _actions.TryRemove(m.WParam, out invoker);
                 processed = true;
             }
 
@@ -103,7 +104,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
             {
                 FunctionInvokerBase invoker = _functions[m.WParam];
                 invoker.ExecuteFunction();
-                _functions.Remove(m.WParam);
+                _functions.TryRemove(m.WParam, out invoker);
                 processed = true;
             }
 

@@ -252,15 +252,20 @@ namespace Cynorix.ClrExtension.Common.ObjectManagement
 
       public void InvokeDispose ( ObjectReference target )
       {
-        bool release;
+        ManagedObject released = null;
         lock ( _table._lock )
         {
-          release = ( ( ManagedLocalObject ) _table._objects[target.Id] ).DecreaseReferenceCount ( ) == 0;
+          if ( ( ( ManagedLocalObject ) _table._objects[target.Id] ).DecreaseReferenceCount ( ) == 0 )
+          {
+            released = _table._objects[target.Id];
+            _table._objects.Remove ( target.Id );
+          }
         }
 
-        if ( release )
+        if ( released != null )
         {
-          _table.RemoveObject ( target );
+          WeakReference weakTarget;
+          released.Release ( out weakTarget );
         }
       }
 

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows;
 using Cynorix.ClrExtension.Common.ObjectManagement;
 using Cynorix.ClrExtension.Common.Surrogate;
+using Cynorix.ClrExtension.Common.Transporters;
 using Cynorix.FrameComponent.Utilities;
 using Drawing = System.Drawing;
 using Forms = System.Windows.Forms;
@@ -144,7 +145,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
 
         private static void NotifySurrogateProcessStarted( String serverId )
         {
-            using( Semaphore semaphore = Semaphore.OpenExisting( "SurrogateProcessStarted_" + serverId ) )
+            using( Semaphore semaphore = Semaphore.OpenExisting( IpcConstants.SurrogateProcessStartedPrefix + serverId ) )
             {
                 semaphore.Release();
             }
@@ -152,7 +153,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
 
         private void WaitForShutdown( String serverId )
         {
-            using( var semaphore = Semaphore.OpenExisting( "ShutdownSurrogateProcess_" + serverId ) )
+            using( var semaphore = Semaphore.OpenExisting( IpcConstants.ShutdownSurrogateProcessPrefix + serverId ) )
             {
                 try
                 {

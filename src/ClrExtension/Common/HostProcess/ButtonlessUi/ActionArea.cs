@@ -210,7 +210,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi
                 var helpButton = new WinForms.Button();
                 try
                 {
-                    helpButton.Size = new System.Drawing.Size(28, 28);
+                    helpButton.Size = new System.Drawing.Size(UiControlConstants.ActionAreaButtonHeight, UiControlConstants.ActionAreaButtonHeight);
                     helpButton.Top = (Height - helpButton.Height)/2;
                     helpButton.Anchor = AnchorStyles.Right;
                     helpButton.Image = ActionAreaIcons.Help;
@@ -247,7 +247,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess.ButtonlessUi
                 button.Anchor = isStandardButton
                                     ? AnchorStyles.Right
                                     : AnchorStyles.Left;
-                button.Size = new System.Drawing.Size(100, 28);
+                button.Size = new System.Drawing.Size(UiControlConstants.ActionAreaButtonWidth, UiControlConstants.ActionAreaButtonHeight);
 
                 if (isStandardButton)
                 {

@@ -57,8 +57,7 @@ namespace Cynorix.ClrExtension.Common.HostProcess
                                                      ConnectEventHandlers( true );
 
                                                      _modalHost.Text = GetTitle();
-                                                     var control2 = GetWinFormsControl( control );
-                                                     _modalHost.SetDtmUi( control2 );
+                                                     _modalHost.SetDtmUi( GetWinFormsControl( control ) );
 
                                                      InvokeUiControlLoaded();
 

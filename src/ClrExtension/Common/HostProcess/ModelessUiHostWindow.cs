@@ -42,10 +42,9 @@ namespace Cynorix.ClrExtension.Common.HostProcess
             App.SynchronizationContext.Send( () =>
                                                  {
                                                     _hostTabPage = new HostTabPage();
-                                                    var control2 = GetWinFormsControl( control );
                                                     _hostTabPage.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
                                                      _hostTabPage.Text = GetTitle();
-                                                     _hostTabPage.SetDtmUi( control2 );
+                                                     _hostTabPage.SetDtmUi( GetWinFormsControl( control ) );
                                                      _hostTabPage.InitializeActionArea( _standardActions, _customActions );
                                                      _hostTabPage.InitializeStatusArea( _uiStatus );
                                                      Parent.AddTab( _hostTabPage );

@@ -138,7 +138,7 @@ namespace Cynorix.ClrExtension.Common.ObjectManagement
         {
           ilGenerator.Emit ( OpCodes.Ldloc_1 );
           ilGenerator.Emit ( OpCodes.Ldc_I4, i );
-          ilGenerator.Emit ( OpCodes.Ldarg, ( short ) ( ( short ) i + ( short ) 1 ) );
+          ilGenerator.Emit ( OpCodes.Ldarg, ( short ) ( i + 1 ) );
           if ( dynamicMethodParameters[i].IsValueType)
           {
             ilGenerator.Emit(OpCodes.Box, dynamicMethodParameters[i]);

@@ -131,8 +131,7 @@ namespace Cynorix.ClrExtension.Common.Surrogate
 				_appDomainConfiguration = DeserialzieAppDomainConfiguration(appDomainExtensionConfiguration);
 			}
 
-			var tempInteractionManagerConfiguration = InteractionManagerConfigLoader.LoadConfiguration();
-			_appDomainLoader = new AppDomainExtension.AppDomainExtensionManager(_uiHost, _appDomainConfiguration, tempInteractionManagerConfiguration);
+			_appDomainLoader = new AppDomainExtension.AppDomainExtensionManager(_uiHost, _appDomainConfiguration, InteractionManagerConfigLoader.LoadConfiguration());
 
 			_hostWindows = new List<HostWindowInfo>();
 
@@ -286,12 +285,11 @@ namespace Cynorix.ClrExtension.Common.Surrogate
 			}
 			IUiHostWindow uiHostWindow = _uiHost.CreateWindow(hostWindowConfiguration, uiStatusFacade, standardActions, customActions);
 
-			var win = new HostWindowReference(Guid.NewGuid());
 			var hostWindowInfo = new HostWindowInfo(HandleUiCloseRequest)
 									{
 										Window = uiHostWindow,
 										CloseRequestHandler = closeRequestHandler,
-										WindowReference = win,
+										WindowReference = new HostWindowReference(Guid.NewGuid()),
 										DtmUiFunction = dtmUiFunctionObj
 									};
 			_hostWindows.Add(hostWindowInfo);

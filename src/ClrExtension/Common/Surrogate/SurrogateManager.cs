@@ -361,8 +361,7 @@ namespace Cynorix.ClrExtension.Common.Surrogate
 				throw new ArgumentException(Resources.CouldNotFoundSpecifiedDtmUiFunction, "dtmUiFunctionRef");
 			}
 
-			IntPtr hWnd = App.SynchronizationContext.Send(() => CreateClientWindow(dtmUiControlFunction));
-			return hWnd;
+			return App.SynchronizationContext.Send(() => CreateClientWindow(dtmUiControlFunction));
 		}
 
 		private IntPtr CreateClientWindow(IDtmUiControlFunction dtmUiControlFunction)
